@@ -118,7 +118,17 @@ namespace Selneza.BCL.Windows.Controls
     {
         public RoundedButton(IContainer container)
         {
-            container.Add(this);
+        }
+
+        // Mono leaves out a caption that is taller than the button: the button draws its own.
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            using (var brush = new SolidBrush(ForeColor))
+            using (var format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center, FormatFlags = StringFormatFlags.NoClip })
+            {
+                e.Graphics.DrawString(Text, Font, brush, ClientRectangle, format);
+            }
         }
     }
 }
