@@ -16,7 +16,7 @@ namespace CN2405B.Tests
             {
                 var header = frame.Grid("_flexH");
                 var lines = frame.Grid("_flexL");
-                Assert.Equal(35, header.Columns.Count + 1);
+                Assert.Equal(34, header.Columns.Count);
                 Assert.Equal("发票编号", header.GetData(0, "INV_NO"));
                 Assert.Equal("作废与否", header.GetData(0, "YN_CANCEL"));
                 Assert.False(header.Columns["CO_CD"].Visible);
