@@ -49,6 +49,7 @@ namespace Selneza.Asp.Pages.Etc
         BPM_Functions m_BPM_Functions;
         public NeoICubeIniReader m_IniReader;			//설정파일 읽는 객체
         bool m_bSearching;
+        bool m_bSending;
 
         public int m_iGlobalGrant;
         string m_strSYSCFG_CTR_FG_89; //시스템설정 수불연결구분(운영관리연계여부)
@@ -1256,7 +1257,7 @@ namespace Selneza.Asp.Pages.Etc
             using (var client = new HttpClient())
             {
                 var url = args[0];
-                var body = "{\"password\":\"" + args[1] + "\",\"username\":\"" + args[2] + "\",\"client_secret\":\"" + args[3] + "\"}";
+                var body = "{\"password\":" + JsonConvert.ToString(args[1]) + ",\"username\":" + JsonConvert.ToString(args[2]) + ",\"client_secret\":" + JsonConvert.ToString(args[3]) + "}";
                 var content = new StringContent(body, System.Text.Encoding.UTF8);
 
                 HttpResponseMessage response = await client.PostAsync(url, content);
@@ -1297,7 +1298,7 @@ namespace Selneza.Asp.Pages.Etc
             using (var client = new HttpClient())
             {
                 var url = args[0];
-                var content = new StringContent("{\"client_secret\":\""+args[1]+"\"}", System.Text.Encoding.UTF8);
+                var content = new StringContent("{\"client_secret\":" + JsonConvert.ToString(args[1]) + "}", System.Text.Encoding.UTF8);
 
                 HttpResponseMessage response = await client.PostAsync(url, content);
                 response.EnsureSuccessStatusCode();
@@ -1400,7 +1401,7 @@ namespace Selneza.Asp.Pages.Etc
         }
 
         //기능버튼 이벤트
-        protected override void OnToolBarCustom(object sender, EventArgs e)
+        protected override async void OnToolBarCustom(object sender, EventArgs e)
         {
             try
             {
@@ -1562,7 +1563,19 @@ namespace Selneza.Asp.Pages.Etc
                         IGlobal.IMFrame.ShowMsg(sb2.ToString());
                         return;
                     }
-                    send_invoice(args, dt_select_h);
+                    if (m_bSending)
+                    {
+                        return;
+                    }
+                    m_bSending = true;
+                    try
+                    {
+                        await send_invoice(args, dt_select_h);
+                    }
+                    finally
+                    {
+                        m_bSending = false;
+                    }
                 }
                 int j2=0;
                 decimal fil_am;
@@ -1931,12 +1944,12 @@ namespace Selneza.Asp.Pages.Etc
                 string taxUserName = "";
                 string[] combin_key = new string[20];
                 combin_key[0] = "{\"data\":{";
-                combin_key[1] = "\"discountRate\":0,\"redConfirmUuid\":\"\",\"buyerBankAccount\":\"" + s1 + "\",\"buyerEmail\":\"" + buyerEmail + "\",\"invoiceTotalTax\":" + invoiceTotalTax + ",";
-                combin_key[2] = "\"buyerNaturalPerson\":\"N\",\"discountAmount\":0,\"credentialsType\":\"\",\"sellerAddress\":\"" + sellerAddress + "\",\"checker\":\"" + checker + "\",\"taxationMethod\":\"0\",";
-                combin_key[3] = "\"redInfoNo\":\"\",\"payee\":\"" + payee + "\",\"reducedTaxCode\":\"\",\"buyerAddress\":\"" + buyerAddress + "\",\"systemName\":\"\",\"invoiceType\":\"0\",";
-                combin_key[4] = "\"redIssueReason\":\"\",\"emailCarbonCopy\":\"" + tax_email + "\",\"ext\":{},\"orderNo\":\"" + orderNo + "\",\"buyerTaxNo\":\"" + buyerTaxNo + "\",\"taxReason\":\"\",";
-                combin_key[5] = "\"isConfirmIssue\":\"\",\"contractNumber\":\"\",\"originalInvoiceNo\":\"\",\"invoiceListMark\":\"0\",\"serialNo\":\"" + serialNo + "\",\"voucherNo\":\"\",\"displaySeller\":" + displaySeller + ",";
-                combin_key[6] = "\"buyerPhone\":\"" + buyerPhone + "\",\"confirmIssue\":\"1\",\"invoiceTotalPrice\":" + invoiceTotalPrice + ",\"userAccount\":\"\",";
+                combin_key[1] = "\"discountRate\":0,\"redConfirmUuid\":\"\",\"buyerBankAccount\":" + JsonConvert.ToString(s1) + ",\"buyerEmail\":" + JsonConvert.ToString(buyerEmail) + ",\"invoiceTotalTax\":" + invoiceTotalTax + ",";
+                combin_key[2] = "\"buyerNaturalPerson\":\"N\",\"discountAmount\":0,\"credentialsType\":\"\",\"sellerAddress\":" + JsonConvert.ToString(sellerAddress) + ",\"checker\":" + JsonConvert.ToString(checker) + ",\"taxationMethod\":\"0\",";
+                combin_key[3] = "\"redInfoNo\":\"\",\"payee\":" + JsonConvert.ToString(payee) + ",\"reducedTaxCode\":\"\",\"buyerAddress\":" + JsonConvert.ToString(buyerAddress) + ",\"systemName\":\"\",\"invoiceType\":\"0\",";
+                combin_key[4] = "\"redIssueReason\":\"\",\"emailCarbonCopy\":" + JsonConvert.ToString(tax_email) + ",\"ext\":{},\"orderNo\":" + JsonConvert.ToString(orderNo) + ",\"buyerTaxNo\":" + JsonConvert.ToString(buyerTaxNo) + ",\"taxReason\":\"\",";
+                combin_key[5] = "\"isConfirmIssue\":\"\",\"contractNumber\":\"\",\"originalInvoiceNo\":\"\",\"invoiceListMark\":\"0\",\"serialNo\":" + JsonConvert.ToString(serialNo) + ",\"voucherNo\":\"\",\"displaySeller\":" + displaySeller + ",";
+                combin_key[6] = "\"buyerPhone\":" + JsonConvert.ToString(buyerPhone) + ",\"confirmIssue\":\"1\",\"invoiceTotalPrice\":" + invoiceTotalPrice + ",\"userAccount\":\"\",";
 
                 //invoice_list
                 combin_key[7] = "\"invoiceDetailsList\":[";
@@ -1965,18 +1978,18 @@ namespace Selneza.Asp.Pages.Etc
                         combin_key[7] = combin_key[7] + ",";
 
                     }
-                    combin_key[7] = combin_key[7] + "{\"goodsLineNo\":" + goodsLineNo + ",\"goodsName\":\"" + goodsName + "\",\"goodsCode\":\"" + goodsCode + "\",\"invoiceLineNature\":\"" + line+ "\",\"goodsSpecification\":\"" + goodsSpecification + "\",\"goodsTotalTax\":" + goodsTotalTax + ",\"goodsUnit\":\"" + goodsUnit + "\",\"goodsQuantity\":" + goodsQuantity + ",";
+                    combin_key[7] = combin_key[7] + "{\"goodsLineNo\":" + goodsLineNo + ",\"goodsName\":" + JsonConvert.ToString(goodsName) + ",\"goodsCode\":" + JsonConvert.ToString(goodsCode) + ",\"invoiceLineNature\":" + JsonConvert.ToString(line) + ",\"goodsSpecification\":" + JsonConvert.ToString(goodsSpecification) + ",\"goodsTotalTax\":" + goodsTotalTax + ",\"goodsUnit\":" + JsonConvert.ToString(goodsUnit) + ",\"goodsQuantity\":" + goodsQuantity + ",";
                     combin_key[7] = combin_key[7] + "\"goodsPrice\":" + goodsPrice + ",\"goodsTotalPrice\":" + goodsTotalPrice + ",\"goodsTaxRate\":" + goodsTaxRate + "}";
 
                 }
 
                 combin_key[7] = combin_key[7] + "],";
-                combin_key[8] = "\"sellerBankName\":\"" + sellerBankName + "\",\"displayBuyer\":" + displayBuyer + ",\"originalInvoiceCode\":\"\",\"mulPurchaserMark\":\"\",\"sellerTelphone\":\"" + sellerTelphone + "\",";
-                combin_key[9] = "\"paperInvoiceTypeCode\":\"\",\"priceTaxMark\":\"" + priceTaxMark + "\",\"buyerTelphone\":\"" + buyerTelphone + "\",\"paperInvoiceFlag\":\"N\",\"mainGoodsName\":\"\",";
-                combin_key[10] = "\"sellerAddressPhone\":\"" + o1 + "\",\"buyerBankName\":\"" + buyerBankName + "\",\"discountType\":\"\",\"buyerAddressPhone\":\"" + m1 + "\",\"systemId\":\"\",";
-                combin_key[11] = "\"deductibleAmount\":0,\"drawer\":\"" + drawer + "\",\"invoiceSpecialMark\":\"\",\"buyerName\":\"" + buyerName + "\",\"invoiceTotalPriceTax\":" + invoiceTotalPriceTax + ",";
-                combin_key[12] = "\"sellerBankNumber\":\"" + sellerBankNumber + "\",\"buyerBankNumber\":\"" + buyerBankNumber + "\",\"sellerBankAccount\":\"" + n1 + "\",\"invoiceTypeCode\":\"" + invoiceTypeCode + "\",";
-                combin_key[13] = "\"remarks\":\"" + remarks + "\"},\"orgCode\":\"" + orgCode + "\",\"invoiceTerminalCode\":\"\",\"taxNo\":\"" + taxNo + "\",\"formatPushType\":false,\"taxDiskNo\":\"\",\"formatGenerate\":false,\"taxUserName\":\"" + taxUserName + "\"}";
+                combin_key[8] = "\"sellerBankName\":" + JsonConvert.ToString(sellerBankName) + ",\"displayBuyer\":" + displayBuyer + ",\"originalInvoiceCode\":\"\",\"mulPurchaserMark\":\"\",\"sellerTelphone\":" + JsonConvert.ToString(sellerTelphone) + ",";
+                combin_key[9] = "\"paperInvoiceTypeCode\":\"\",\"priceTaxMark\":" + JsonConvert.ToString(priceTaxMark) + ",\"buyerTelphone\":" + JsonConvert.ToString(buyerTelphone) + ",\"paperInvoiceFlag\":\"N\",\"mainGoodsName\":\"\",";
+                combin_key[10] = "\"sellerAddressPhone\":" + JsonConvert.ToString(o1) + ",\"buyerBankName\":" + JsonConvert.ToString(buyerBankName) + ",\"discountType\":\"\",\"buyerAddressPhone\":" + JsonConvert.ToString(m1) + ",\"systemId\":\"\",";
+                combin_key[11] = "\"deductibleAmount\":0,\"drawer\":" + JsonConvert.ToString(drawer) + ",\"invoiceSpecialMark\":\"\",\"buyerName\":" + JsonConvert.ToString(buyerName) + ",\"invoiceTotalPriceTax\":" + invoiceTotalPriceTax + ",";
+                combin_key[12] = "\"sellerBankNumber\":" + JsonConvert.ToString(sellerBankNumber) + ",\"buyerBankNumber\":" + JsonConvert.ToString(buyerBankNumber) + ",\"sellerBankAccount\":" + JsonConvert.ToString(n1) + ",\"invoiceTypeCode\":" + JsonConvert.ToString(invoiceTypeCode) + ",";
+                combin_key[13] = "\"remarks\":" + JsonConvert.ToString(remarks) + "},\"orgCode\":" + JsonConvert.ToString(orgCode) + ",\"invoiceTerminalCode\":\"\",\"taxNo\":" + JsonConvert.ToString(taxNo) + ",\"formatPushType\":false,\"taxDiskNo\":\"\",\"formatGenerate\":false,\"taxUserName\":" + JsonConvert.ToString(taxUserName) + "}";
 
                 for (int z = 0; z < 14; z++)
                 {

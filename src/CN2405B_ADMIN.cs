@@ -498,12 +498,18 @@ namespace Selneza.Asp.Pages.Etc
                 return;
             }
             // Encrypted with the unit code. It must stay paired with the Decrypt calls in the
-            // constructor and in connect_test, which pass the same code.
+            // constructor and in connect_test, which pass the same code. An empty result means the
+            // key service refused, and the stored password is kept.
+            string pass = CN2405B_PWD.Encrypt(l_PASS.AControl.Text.ToString(), this._div_cd);
+            if (pass == "")
+            {
+                return;
+            }
             IGlobal.IMFrame.Invoke("USP_CN2405B_INVOICE_ADMIN_UPDATE",
                                    IGlobal.InfoCompany.CompanyCode,
                                    this._div_cd,
                                    l_ADMIN.AControl.Text.ToString(),
-                                   CN2405B_PWD.Encrypt(l_PASS.AControl.Text.ToString(), this._div_cd));
+                                   pass);
             IGlobal.IMFrame.ShowMsg("保存完成");
         }
 
@@ -519,11 +525,16 @@ namespace Selneza.Asp.Pages.Etc
             }
         }
 
-        private void BTN_TEST_Click(object sender, EventArgs e)
+        private async void BTN_TEST_Click(object sender, EventArgs e)
         {
-            // The returned task is not awaited, so the handler returns while the requests run and
-            // any exception they raise is not caught here.
-            connect_test(new string[] { this._div_cd});
+            try
+            {
+                await connect_test(new string[] { this._div_cd});
+            }
+            catch (Exception ex)
+            {
+                IGlobal.IMFrame.ShowError(ex);
+            }
         }
 
         /// <summary>
@@ -536,9 +547,7 @@ namespace Selneza.Asp.Pages.Etc
 
 
             string url = args[0];
-            // The secret is inserted as is, so it must not contain quotes or backslashes, or the
-            // body stops being valid JSON.
-            var contents = "{\"client_secret\":\""+args[1]+"\"}";
+            var contents = "{\"client_secret\":" + JsonConvert.ToString(args[1]) + "}";
             var postData = new StringContent(contents, System.Text.Encoding.UTF8);
             var response = await httpClient.PostAsync(url, postData);
             response.EnsureSuccessStatusCode();
@@ -578,12 +587,10 @@ namespace Selneza.Asp.Pages.Etc
             Debug.WriteLine("开始授权...");
             using HttpClient httpClient = new HttpClient();
             string url = args[0];
-            // Values are concatenated without escaping, so a quote or backslash in any of them
-            // breaks the JSON body.
             var contents = "{" +
-                "\"password\":\""+args[1] +"\","+
-                "\"username\":\"" + args[2] + "\"," +
-                "\"client_secret\":\"" + args[3] + "\"" +
+                "\"password\":" + JsonConvert.ToString(args[1]) + "," +
+                "\"username\":" + JsonConvert.ToString(args[2]) + "," +
+                "\"client_secret\":" + JsonConvert.ToString(args[3]) +
                 "}";
             var postData = new StringContent(contents, System.Text.Encoding.UTF8);
             var response = await httpClient.PostAsync(url, postData);

@@ -46,6 +46,13 @@ namespace CN2405B.Tests
             return (Task)typeof(Page).GetMethod("get_invoice", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new[] { url, body, "1000" } });
         }
 
+        // The division's KEY_HTTP moved to a port where nothing listens: the key service is unreachable.
+        private static void KeyServiceDown()
+        {
+            IGlobal.IMFrame.Query("UPDATE CN_INVOICE_T SET KEY_HTTP = @p0 WHERE CO_CD = '1000' AND DIV_CD = '1000'", "http://127.0.0.1:18739/key");
+            Host.Answer(DialogResult.Yes);
+        }
+
         private static CN2405B_ADMIN Dialog()
         {
             Host.StartKeyService();
@@ -87,6 +94,10 @@ namespace CN2405B.Tests
                 Assert.Equal(new[] { Refusal }, Host.Messages);
                 Assert.Equal(DBNull.Value, Host.Invoice("INV0010")["BW_INV_NO"]);
                 Assert.Equal(DBNull.Value, Account()["ACCESS_TOKEN"]);
+
+                KeyServiceDown();
+                frame.Press("发票传送");
+                Assert.NotEqual(Refusal, Host.Messages.Single());
             }
         }
 
@@ -118,7 +129,7 @@ namespace CN2405B.Tests
         }
 
         [Fact]
-        public void AccountDialog_Save_RefusesEmptyOrDifferingPasswords_ElseStoresTheAccount()
+        public void AccountDialog_Save_RefusesEmptyOrDifferingPasswords_ElseStopsAtTheKeyCheck()
         {
             using (var dialog = Dialog())
             {
@@ -137,8 +148,8 @@ namespace CN2405B.Tests
                 pass2.Text = "pw-1000";
                 Host.Answer(DialogResult.Yes);
                 save.PerformClick();
-                Assert.Equal(new[] { Refusal, "保存完成" }, Host.Messages);
-                Assert.Equal(new object[] { "bw_admin_new", "" }, new[] { Account()["ADMIN_ID"], Account()["PASS"] });
+                Assert.Equal(new[] { Refusal }, Host.Messages);
+                Assert.Equal(new object[] { "bw_admin_sh", "Qk0xOXRyN2ZhS0pYcGw0dw==" }, new[] { Account()["ADMIN_ID"], Account()["PASS"] });
             }
         }
 
@@ -152,6 +163,10 @@ namespace CN2405B.Tests
 
                 Assert.Equal(new[] { Refusal }, Host.Messages);
                 Assert.Equal(DBNull.Value, Account()["ACCESS_TOKEN"]);
+
+                KeyServiceDown();
+                dialog.Find<Button>("BTN_TEST").PerformClick();
+                Assert.NotEqual(Refusal, Host.Messages.Single());
             }
         }
 
@@ -185,6 +200,18 @@ namespace CN2405B.Tests
             await CN2405B_ADMIN.get_token(PasswordGrant("wrong"));
             Assert.Equal(new[] { "链接不成功,稍后再试.", "链接不成功,稍后再试." }, Host.Messages);
             Assert.Equal(DBNull.Value, Account()["ACCESS_TOKEN"]);
+
+            // An account name with a backslash reaches the service as it was typed.
+            Host.Answer(DialogResult.OK);
+            using (new BaiwangService("http://127.0.0.1:18733/router/rest", @"sh\finance", "pw-1000", "salt-1000", ClientId, "secret-1000"))
+            {
+                string[] grant = PasswordGrant("pw-1000");
+                grant[0] = grant[0].Replace("18732", "18733");
+                grant[2] = @"sh\finance";
+                await Page.get_token(grant);
+                await CN2405B_ADMIN.get_token(grant);
+            }
+            Assert.Equal(new[] { "链接成功" }, Host.Messages);
         }
 
         [Fact]
