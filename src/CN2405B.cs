@@ -37,13 +37,10 @@ namespace Selneza.Asp.Pages.Etc
 {
     public class CN2405B : PageBase
     {
-        public class YourType
+        public class IssuedInvoice
         {
-            private string invoiceNo2;
-            private string serialNo1;
-
-            public string invoiceNo { get => invoiceNo2; set => invoiceNo2 = value; }
-            public string serialNo { get => serialNo1; set => serialNo1 = value; }
+            public string invoiceNo { get; set; }
+            public string serialNo { get; set; }
         }
 
         BPM_Functions m_BPM_Functions;
@@ -1375,11 +1372,11 @@ namespace Selneza.Asp.Pages.Etc
                     JObject x_to = JObject.Parse(x_db);
                     var result_v = x_to["success"].ToString();
 
-                    List<YourType> abc = JsonConvert.DeserializeObject<List<YourType>>(result_v);
-                    foreach (YourType answer in abc)
+                    List<IssuedInvoice> invoices = JsonConvert.DeserializeObject<List<IssuedInvoice>>(result_v);
+                    foreach (IssuedInvoice invoice in invoices)
                     {
-                        var inv_no = answer.invoiceNo.ToString();
-                        var ser_no = answer.serialNo.ToString();
+                        var inv_no = invoice.invoiceNo.ToString();
+                        var ser_no = invoice.serialNo.ToString();
                         var div_cd = args [2];
                         var co_cd = IGlobal.InfoCompany.CompanyCode;
 
