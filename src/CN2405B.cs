@@ -1264,13 +1264,13 @@ namespace Selneza.Asp.Pages.Etc
 
                 JObject jo = JObject.Parse(result);
                 var requestId = jo["requestId"].ToString();
-                var dt = jo["success"].ToString();
-                if (dt == "True")
+                var issuccess = jo["success"].ToString();
+                if (issuccess == "True")
                 {
-                    var x_db = jo["response"].ToString ();
-                    JObject x_to = JObject.Parse(x_db);
-                    var token= x_to["access_token"].ToString();
-                    var refresh_token = x_to["refresh_token"].ToString();
+                    var resp = jo["response"].ToString ();
+                    JObject resp_j = JObject.Parse(resp);
+                    var token= resp_j["access_token"].ToString();
+                    var refresh_token = resp_j["refresh_token"].ToString();
           
 
                     object[] objParam = new object[5];
@@ -1304,19 +1304,19 @@ namespace Selneza.Asp.Pages.Etc
 
                 JObject jo = JObject.Parse(result);
                 var requestId = jo["requestId"].ToString();
-                var dt = jo["success"].ToString();
-                if (dt != "True")
+                var issuccess = jo["success"].ToString();
+                if (issuccess != "True")
                 {
                     await get_token(new string[5] { args[2], args[3], args[4], args[5], args[6] });
                     return;
                 }
 
-                if (dt == "True")
+                if (issuccess == "True")
                 {
-                    var x_db = jo["response"].ToString();
-                    JObject x_to = JObject.Parse(x_db);
-                    var token = x_to["access_token"].ToString();
-                    var refresh_token = x_to["refresh_token"].ToString();
+                    var resp = jo["response"].ToString();
+                    JObject resp_j = JObject.Parse(resp);
+                    var token = resp_j["access_token"].ToString();
+                    var refresh_token = resp_j["refresh_token"].ToString();
 
 
                     object[] objParam = new object[5];
@@ -1360,19 +1360,19 @@ namespace Selneza.Asp.Pages.Etc
 
                 string result = await response.Content.ReadAsStringAsync();//Response data
                 JObject jo = JObject.Parse (result);
-                var type= jo["success"].ToString();
-                if (type != "True")
+                var issuccess= jo["success"].ToString();
+                if (issuccess != "True")
                 {
                     IGlobal.IMFrame.ShowMsg("传送失败:"+result);
                     return;
                 }
-                if (type == "True")
+                if (issuccess == "True")
                 {
-                    var x_db = jo["response"].ToString();
-                    JObject x_to = JObject.Parse(x_db);
-                    var result_v = x_to["success"].ToString();
+                    var resp = jo["response"].ToString();
+                    JObject resp_j = JObject.Parse(resp);
+                    var issued = resp_j["success"].ToString();
 
-                    List<IssuedInvoice> invoices = JsonConvert.DeserializeObject<List<IssuedInvoice>>(result_v);
+                    List<IssuedInvoice> invoices = JsonConvert.DeserializeObject<List<IssuedInvoice>>(issued);
                     foreach (IssuedInvoice invoice in invoices)
                     {
                         var inv_no = invoice.invoiceNo.ToString();
