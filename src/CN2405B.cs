@@ -1812,11 +1812,11 @@ namespace Selneza.Asp.Pages.Etc
                 return;
             }
 
-            string[] x_result = new string[5];
+            string[] token_args = new string[5];
             var timestamp = CN2405B.GetTimeStamp().ToString();
             string client_id = check.Substring(0, 8);
             string secret = dt.Rows[0]["APPSECRET"].ToString();
-            string token = dt.Rows[0]["SALT_VALUE"].ToString();
+            string salt = dt.Rows[0]["SALT_VALUE"].ToString();
             string user_id = dt.Rows[0]["ADMIN_ID"].ToString();
             string user_pass;
 
@@ -1828,7 +1828,7 @@ namespace Selneza.Asp.Pages.Etc
             {
                 user_pass = "";
             }
-            if (client_id == "" || secret == "" || token == "")
+            if (client_id == "" || secret == "" || salt == "")
             {
                 IGlobal.IMFrame.ShowMsg("请联系示例软件服务有限公司的售后服务检查接口参数.");
                 return;
@@ -1839,24 +1839,24 @@ namespace Selneza.Asp.Pages.Etc
                 return;
             }
 
-            var combin_key_pass = user_pass + token;
-            x_result[0] = "https://openapi.baiwang.com/router/rest?timestamp=" + timestamp + "&method=baiwang.oauth.token&grant_type=password&version=6.0&client_id=" + client_id;
-            x_result[1] = CN2405B.md5AndSha(combin_key_pass);
-            x_result[2] = user_id;
-            x_result[3] = secret;
-            x_result[4] = args[0];
+            var salted_pass = user_pass + salt;
+            token_args[0] = "https://openapi.baiwang.com/router/rest?timestamp=" + timestamp + "&method=baiwang.oauth.token&grant_type=password&version=6.0&client_id=" + client_id;
+            token_args[1] = CN2405B.md5AndSha(salted_pass);
+            token_args[2] = user_id;
+            token_args[3] = secret;
+            token_args[4] = args[0];
 
             if (dt.Rows[0]["REFRESH_TOKEN"].ToString() != "")
             {
-                string[] x_re_result = new string[7] { "https://openapi.baiwang.com/router/rest?method=baiwang.oauth.token&grant_type=refresh_token&refresh_token=" + dt.Rows[0]["REFRESH_TOKEN"].ToString() + "&client_id=" + client_id + "&timestamp=" + timestamp + "&version=6.0", secret, x_result[0], x_result[1], x_result[2], x_result[3], x_result[4] };
+                string[] refresh_args = new string[7] { "https://openapi.baiwang.com/router/rest?method=baiwang.oauth.token&grant_type=refresh_token&refresh_token=" + dt.Rows[0]["REFRESH_TOKEN"].ToString() + "&client_id=" + client_id + "&timestamp=" + timestamp + "&version=6.0", secret, token_args[0], token_args[1], token_args[2], token_args[3], token_args[4] };
 
-                await refresh_token(x_re_result);
+                await refresh_token(refresh_args);
 
             }
 
             else
             {
-                await get_token(x_result);
+                await get_token(token_args);
             }
 
             //--------------------------------------
@@ -1882,16 +1882,16 @@ namespace Selneza.Asp.Pages.Etc
             {
                 token_code += kvp.Key.ToString() + kvp.Value.ToString();
             }
-            string seller, values_msg;
-            string s1 = "";
-            string m1, n1, o1;
+            string body, sign_text;
+            string buyerBankAccount = "";
+            string buyerAddressPhone, sellerBankAccount, sellerAddressPhone;
             for (int i = 0; i < dt_inv.Rows.Count; i++)
             {
-                seller = "";
-                s1 = dt_inv.Rows[i]["P_TAX_BANK"].ToString() + " " + dt_inv.Rows[i]["P_TAX_BANK_NO"].ToString();
-                m1 = dt_inv.Rows[i]["P_TAX_ADD"].ToString() + " " + dt_inv.Rows[i]["P_TAX_TEL"].ToString();
-                n1 = dt_inv.Rows[i]["TAX_BANK"].ToString() + " " + dt_inv.Rows[i]["TAX_BANK_NO"].ToString();
-                o1 = dt_inv.Rows[i]["TAX_ADD"].ToString() + " " + dt_inv.Rows[i]["TAX_TEL"].ToString();
+                body = "";
+                buyerBankAccount = dt_inv.Rows[i]["P_TAX_BANK"].ToString() + " " + dt_inv.Rows[i]["P_TAX_BANK_NO"].ToString();
+                buyerAddressPhone = dt_inv.Rows[i]["P_TAX_ADD"].ToString() + " " + dt_inv.Rows[i]["P_TAX_TEL"].ToString();
+                sellerBankAccount = dt_inv.Rows[i]["TAX_BANK"].ToString() + " " + dt_inv.Rows[i]["TAX_BANK_NO"].ToString();
+                sellerAddressPhone = dt_inv.Rows[i]["TAX_ADD"].ToString() + " " + dt_inv.Rows[i]["TAX_TEL"].ToString();
                 string drawer = dt_inv.Rows[i]["INV_CD"].ToString();
                 string checker = dt_inv.Rows[i]["CHECK_CD"].ToString();
                 string payee = dt_inv.Rows[i]["PAYEE_CD"].ToString();
@@ -1908,16 +1908,10 @@ namespace Selneza.Asp.Pages.Etc
                 {
                     displayBuyer = "true";
                 }
-                string invoiceTotalPrice;
-                decimal x = C.GetDecimal(dt_inv.Rows[i]["INV_AM"]);
-                invoiceTotalPrice = x.ToString("0.00");
-                string invoiceTotalTax;
-                x = C.GetDecimal(dt_inv.Rows[i]["VAT_AM"]);
-                invoiceTotalTax = x.ToString("0.00");
+                string invoiceTotalPrice = C.GetDecimal(dt_inv.Rows[i]["INV_AM"]).ToString("0.00");
+                string invoiceTotalTax = C.GetDecimal(dt_inv.Rows[i]["VAT_AM"]).ToString("0.00");
 
-                string invoiceTotalPriceTax;
-                x = C.GetDecimal(dt_inv.Rows[i]["SUM_AM"]);
-                invoiceTotalPriceTax=x.ToString("0.00");
+                string invoiceTotalPriceTax = C.GetDecimal(dt_inv.Rows[i]["SUM_AM"]).ToString("0.00");
 
                 string sellerBankName = dt_inv.Rows[i]["TAX_BANK"].ToString();
                 string sellerBankNumber = dt_inv.Rows[i]["TAX_BANK_NO"].ToString();
@@ -1939,17 +1933,17 @@ namespace Selneza.Asp.Pages.Etc
                 string taxNo = dt_inv.Rows[i]["TAX_NO"].ToString();
 
                 string taxUserName = "";
-                string[] combin_key = new string[20];
-                combin_key[0] = "{\"data\":{";
-                combin_key[1] = "\"discountRate\":0,\"redConfirmUuid\":\"\",\"buyerBankAccount\":" + JsonConvert.ToString(s1) + ",\"buyerEmail\":" + JsonConvert.ToString(buyerEmail) + ",\"invoiceTotalTax\":" + invoiceTotalTax + ",";
-                combin_key[2] = "\"buyerNaturalPerson\":\"N\",\"discountAmount\":0,\"credentialsType\":\"\",\"sellerAddress\":" + JsonConvert.ToString(sellerAddress) + ",\"checker\":" + JsonConvert.ToString(checker) + ",\"taxationMethod\":\"0\",";
-                combin_key[3] = "\"redInfoNo\":\"\",\"payee\":" + JsonConvert.ToString(payee) + ",\"reducedTaxCode\":\"\",\"buyerAddress\":" + JsonConvert.ToString(buyerAddress) + ",\"systemName\":\"\",\"invoiceType\":\"0\",";
-                combin_key[4] = "\"redIssueReason\":\"\",\"emailCarbonCopy\":" + JsonConvert.ToString(tax_email) + ",\"ext\":{},\"orderNo\":" + JsonConvert.ToString(orderNo) + ",\"buyerTaxNo\":" + JsonConvert.ToString(buyerTaxNo) + ",\"taxReason\":\"\",";
-                combin_key[5] = "\"isConfirmIssue\":\"\",\"contractNumber\":\"\",\"originalInvoiceNo\":\"\",\"invoiceListMark\":\"0\",\"serialNo\":" + JsonConvert.ToString(serialNo) + ",\"voucherNo\":\"\",\"displaySeller\":" + displaySeller + ",";
-                combin_key[6] = "\"buyerPhone\":" + JsonConvert.ToString(buyerPhone) + ",\"confirmIssue\":\"1\",\"invoiceTotalPrice\":" + invoiceTotalPrice + ",\"userAccount\":\"\",";
+                string[] body_parts = new string[20];
+                body_parts[0] = "{\"data\":{";
+                body_parts[1] = "\"discountRate\":0,\"redConfirmUuid\":\"\",\"buyerBankAccount\":" + JsonConvert.ToString(buyerBankAccount) + ",\"buyerEmail\":" + JsonConvert.ToString(buyerEmail) + ",\"invoiceTotalTax\":" + invoiceTotalTax + ",";
+                body_parts[2] = "\"buyerNaturalPerson\":\"N\",\"discountAmount\":0,\"credentialsType\":\"\",\"sellerAddress\":" + JsonConvert.ToString(sellerAddress) + ",\"checker\":" + JsonConvert.ToString(checker) + ",\"taxationMethod\":\"0\",";
+                body_parts[3] = "\"redInfoNo\":\"\",\"payee\":" + JsonConvert.ToString(payee) + ",\"reducedTaxCode\":\"\",\"buyerAddress\":" + JsonConvert.ToString(buyerAddress) + ",\"systemName\":\"\",\"invoiceType\":\"0\",";
+                body_parts[4] = "\"redIssueReason\":\"\",\"emailCarbonCopy\":" + JsonConvert.ToString(tax_email) + ",\"ext\":{},\"orderNo\":" + JsonConvert.ToString(orderNo) + ",\"buyerTaxNo\":" + JsonConvert.ToString(buyerTaxNo) + ",\"taxReason\":\"\",";
+                body_parts[5] = "\"isConfirmIssue\":\"\",\"contractNumber\":\"\",\"originalInvoiceNo\":\"\",\"invoiceListMark\":\"0\",\"serialNo\":" + JsonConvert.ToString(serialNo) + ",\"voucherNo\":\"\",\"displaySeller\":" + displaySeller + ",";
+                body_parts[6] = "\"buyerPhone\":" + JsonConvert.ToString(buyerPhone) + ",\"confirmIssue\":\"1\",\"invoiceTotalPrice\":" + invoiceTotalPrice + ",\"userAccount\":\"\",";
 
                 //invoice_list
-                combin_key[7] = "\"invoiceDetailsList\":[";
+                body_parts[7] = "\"invoiceDetailsList\":[";
                 j = 0;
                 objParam = new object[3];
                 objParam[j++] = IGlobal.InfoCompany.CompanyCode;
@@ -1972,31 +1966,31 @@ namespace Selneza.Asp.Pages.Etc
                     var goodsLineNo = (a + 1).ToString();
                     if (a != 0)
                     {
-                        combin_key[7] = combin_key[7] + ",";
+                        body_parts[7] = body_parts[7] + ",";
 
                     }
-                    combin_key[7] = combin_key[7] + "{\"goodsLineNo\":" + goodsLineNo + ",\"goodsName\":" + JsonConvert.ToString(goodsName) + ",\"goodsCode\":" + JsonConvert.ToString(goodsCode) + ",\"invoiceLineNature\":" + JsonConvert.ToString(line) + ",\"goodsSpecification\":" + JsonConvert.ToString(goodsSpecification) + ",\"goodsTotalTax\":" + goodsTotalTax + ",\"goodsUnit\":" + JsonConvert.ToString(goodsUnit) + ",\"goodsQuantity\":" + goodsQuantity + ",";
-                    combin_key[7] = combin_key[7] + "\"goodsPrice\":" + goodsPrice + ",\"goodsTotalPrice\":" + goodsTotalPrice + ",\"goodsTaxRate\":" + goodsTaxRate + "}";
+                    body_parts[7] = body_parts[7] + "{\"goodsLineNo\":" + goodsLineNo + ",\"goodsName\":" + JsonConvert.ToString(goodsName) + ",\"goodsCode\":" + JsonConvert.ToString(goodsCode) + ",\"invoiceLineNature\":" + JsonConvert.ToString(line) + ",\"goodsSpecification\":" + JsonConvert.ToString(goodsSpecification) + ",\"goodsTotalTax\":" + goodsTotalTax + ",\"goodsUnit\":" + JsonConvert.ToString(goodsUnit) + ",\"goodsQuantity\":" + goodsQuantity + ",";
+                    body_parts[7] = body_parts[7] + "\"goodsPrice\":" + goodsPrice + ",\"goodsTotalPrice\":" + goodsTotalPrice + ",\"goodsTaxRate\":" + goodsTaxRate + "}";
 
                 }
 
-                combin_key[7] = combin_key[7] + "],";
-                combin_key[8] = "\"sellerBankName\":" + JsonConvert.ToString(sellerBankName) + ",\"displayBuyer\":" + displayBuyer + ",\"originalInvoiceCode\":\"\",\"mulPurchaserMark\":\"\",\"sellerTelphone\":" + JsonConvert.ToString(sellerTelphone) + ",";
-                combin_key[9] = "\"paperInvoiceTypeCode\":\"\",\"priceTaxMark\":" + JsonConvert.ToString(priceTaxMark) + ",\"buyerTelphone\":" + JsonConvert.ToString(buyerTelphone) + ",\"paperInvoiceFlag\":\"N\",\"mainGoodsName\":\"\",";
-                combin_key[10] = "\"sellerAddressPhone\":" + JsonConvert.ToString(o1) + ",\"buyerBankName\":" + JsonConvert.ToString(buyerBankName) + ",\"discountType\":\"\",\"buyerAddressPhone\":" + JsonConvert.ToString(m1) + ",\"systemId\":\"\",";
-                combin_key[11] = "\"deductibleAmount\":0,\"drawer\":" + JsonConvert.ToString(drawer) + ",\"invoiceSpecialMark\":\"\",\"buyerName\":" + JsonConvert.ToString(buyerName) + ",\"invoiceTotalPriceTax\":" + invoiceTotalPriceTax + ",";
-                combin_key[12] = "\"sellerBankNumber\":" + JsonConvert.ToString(sellerBankNumber) + ",\"buyerBankNumber\":" + JsonConvert.ToString(buyerBankNumber) + ",\"sellerBankAccount\":" + JsonConvert.ToString(n1) + ",\"invoiceTypeCode\":" + JsonConvert.ToString(invoiceTypeCode) + ",";
-                combin_key[13] = "\"remarks\":" + JsonConvert.ToString(remarks) + "},\"orgCode\":" + JsonConvert.ToString(orgCode) + ",\"invoiceTerminalCode\":\"\",\"taxNo\":" + JsonConvert.ToString(taxNo) + ",\"formatPushType\":false,\"taxDiskNo\":\"\",\"formatGenerate\":false,\"taxUserName\":" + JsonConvert.ToString(taxUserName) + "}";
+                body_parts[7] = body_parts[7] + "],";
+                body_parts[8] = "\"sellerBankName\":" + JsonConvert.ToString(sellerBankName) + ",\"displayBuyer\":" + displayBuyer + ",\"originalInvoiceCode\":\"\",\"mulPurchaserMark\":\"\",\"sellerTelphone\":" + JsonConvert.ToString(sellerTelphone) + ",";
+                body_parts[9] = "\"paperInvoiceTypeCode\":\"\",\"priceTaxMark\":" + JsonConvert.ToString(priceTaxMark) + ",\"buyerTelphone\":" + JsonConvert.ToString(buyerTelphone) + ",\"paperInvoiceFlag\":\"N\",\"mainGoodsName\":\"\",";
+                body_parts[10] = "\"sellerAddressPhone\":" + JsonConvert.ToString(sellerAddressPhone) + ",\"buyerBankName\":" + JsonConvert.ToString(buyerBankName) + ",\"discountType\":\"\",\"buyerAddressPhone\":" + JsonConvert.ToString(buyerAddressPhone) + ",\"systemId\":\"\",";
+                body_parts[11] = "\"deductibleAmount\":0,\"drawer\":" + JsonConvert.ToString(drawer) + ",\"invoiceSpecialMark\":\"\",\"buyerName\":" + JsonConvert.ToString(buyerName) + ",\"invoiceTotalPriceTax\":" + invoiceTotalPriceTax + ",";
+                body_parts[12] = "\"sellerBankNumber\":" + JsonConvert.ToString(sellerBankNumber) + ",\"buyerBankNumber\":" + JsonConvert.ToString(buyerBankNumber) + ",\"sellerBankAccount\":" + JsonConvert.ToString(sellerBankAccount) + ",\"invoiceTypeCode\":" + JsonConvert.ToString(invoiceTypeCode) + ",";
+                body_parts[13] = "\"remarks\":" + JsonConvert.ToString(remarks) + "},\"orgCode\":" + JsonConvert.ToString(orgCode) + ",\"invoiceTerminalCode\":\"\",\"taxNo\":" + JsonConvert.ToString(taxNo) + ",\"formatPushType\":false,\"taxDiskNo\":\"\",\"formatGenerate\":false,\"taxUserName\":" + JsonConvert.ToString(taxUserName) + "}";
 
                 for (int z = 0; z < 14; z++)
                 {
-                    seller = seller + combin_key[z];
+                    body = body + body_parts[z];
                 }
-                values_msg = secret + token_code + seller + secret;
-                var md5_code = CN2405B.md5_upper(values_msg);
-                var url = "https://openapi.baiwang.com/router/rest?method=baiwang.output.invoice.issue&version=6.0&appKey=" + client_id + "&format=json&timestamp=" + timestamp_inv + "&token=" + dt.Rows[0]["ACCESS_TOKEN"].ToString() + "&type=sync&sign=" + md5_code;
-                string[] x_value = new string[3] { url, seller, args[0] };
-                await get_invoice(x_value);
+                sign_text = secret + token_code + body + secret;
+                var signature = CN2405B.md5_upper(sign_text);
+                var url = "https://openapi.baiwang.com/router/rest?method=baiwang.output.invoice.issue&version=6.0&appKey=" + client_id + "&format=json&timestamp=" + timestamp_inv + "&token=" + dt.Rows[0]["ACCESS_TOKEN"].ToString() + "&type=sync&sign=" + signature;
+                string[] issue_args = new string[3] { url, body, args[0] };
+                await get_invoice(issue_args);
                 IGlobal.IMFrame.ShowMsg("传送完成");
             }
 
