@@ -1727,8 +1727,7 @@ namespace Selneza.Asp.Pages.Etc
         //md5和sha码
         public static string md5AndSha(string inputText)
         {
-            string result = sha(md5(inputText));
-            return result;
+            return sha(md5(inputText));
         }
 
         public static string md5(string input)
@@ -1767,7 +1766,7 @@ namespace Selneza.Asp.Pages.Etc
         {
             using (SHA1 sha = SHA1.Create())
             {
-                byte[] inputArray = Encoding.UTF8.GetBytes(data); ;
+                byte[] inputArray = Encoding.UTF8.GetBytes(data);
                 byte[] hash = sha.ComputeHash(inputArray);
                 StringBuilder result = new StringBuilder();
                 foreach (byte hashByte in hash)

@@ -75,7 +75,7 @@ namespace Selneza.Asp.Pages.Etc
             }
         }
 
-        private void CN2209A_Config2_FormClosed(object sender, FormClosedEventArgs e)
+        private void CN2405B_ADMIN_FormClosed(object sender, FormClosedEventArgs e)
         {
         }
 
@@ -462,7 +462,7 @@ namespace Selneza.Asp.Pages.Etc
             this.ClientSize = new System.Drawing.Size(507, 321);
             this.Name = "CN2405B_ADMIN";
             this.TitleText = "百望账户信息登记";
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.CN2209A_Config2_FormClosed);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.CN2405B_ADMIN_FormClosed);
             this._MainArea.ResumeLayout(false);
             this.oneGridItem1.ResumeLayout(false);
             this.panelExt1.ResumeLayout(false);
@@ -552,11 +552,11 @@ namespace Selneza.Asp.Pages.Etc
             var response = await httpClient.PostAsync(url, postData);
             response.EnsureSuccessStatusCode();
             var resultStr = await response.Content.ReadAsStringAsync();
-            var acceptToken1 = JObject.Parse(resultStr);
-            var req_id = acceptToken1["requestId"].ToString();
+            var resultJson = JObject.Parse(resultStr);
+            var req_id = resultJson["requestId"].ToString();
             // JSON true converts to "True" through ToString, which is why the comparison uses that
             // capitalised text.
-            var issuccess = acceptToken1["success"].ToString();
+            var issuccess = resultJson["success"].ToString();
             // A failed refresh falls back to the password grant. issuccess is not reassigned after
             // that call, so the block below is skipped and get_token alone saves the token and
             // reports.
@@ -568,7 +568,7 @@ namespace Selneza.Asp.Pages.Etc
             {
                 // The response field is converted to text and parsed again, so it may arrive
                 // either as a nested object or as a JSON string.
-                var resp = acceptToken1["response"].ToString();
+                var resp = resultJson["response"].ToString();
                 var resp_j = JObject.Parse(resp);
                 var token = resp_j["access_token"].ToString();
                 var refreshToken = resp_j["refresh_token"].ToString();
@@ -596,12 +596,12 @@ namespace Selneza.Asp.Pages.Etc
             var response = await httpClient.PostAsync(url, postData);
             response.EnsureSuccessStatusCode();
             var resultStr = await response.Content.ReadAsStringAsync();
-            var acceptToken1 = JObject.Parse(resultStr);
-            var req_id = acceptToken1["requestId"].ToString();
-            var issuccess = acceptToken1["success"].ToString();
+            var resultJson = JObject.Parse(resultStr);
+            var req_id = resultJson["requestId"].ToString();
+            var issuccess = resultJson["success"].ToString();
             if (issuccess == "True")
             {
-                var resp = acceptToken1["response"].ToString();
+                var resp = resultJson["response"].ToString();
                 var resp_j = JObject.Parse(resp);
                 var token = resp_j["access_token"].ToString();
                 var refreshToken = resp_j["refresh_token"].ToString();
@@ -645,13 +645,13 @@ namespace Selneza.Asp.Pages.Etc
             }
             // Slot order here must match what get_token reads: [0] url, [1] hashed password, [2]
             // username, [3] client_secret, [4] div_cd.
-            string[] paramd = new string[5];
+            string[] tokenArgs = new string[5];
             ///========= 百望接口 key 分配========
             var timeStamp = GetTimeStamp().ToString();
             ///密钥
             var appkey = scheck.Substring(0, 8);
             ///秘钥
-            var appid = d2.Rows[0]["APPSECRET"].ToString();
+            var secret = d2.Rows[0]["APPSECRET"].ToString();
             ///盐值
             var salt = d2.Rows[0]["SALT_VALUE"].ToString();
             ///百望账号
@@ -670,7 +670,7 @@ namespace Selneza.Asp.Pages.Etc
             }
             // These three come from the service setup. An empty one stops the test before any
             // request is made.
-            if (appkey == "" || appid == "" || salt == "")
+            if (appkey == "" || secret == "" || salt == "")
             {
                 IGlobal.IMFrame.ShowMsg("请联系示例软件服务商的售后服务检查接口参数.");
                 return;
@@ -686,29 +686,28 @@ namespace Selneza.Asp.Pages.Etc
             // chars) and then SHA-1 of that hex text (40 lowercase hex chars). The service sees
             // only this 40-char value, never the password itself.
             string password = adminpass + salt;
-            paramd[0] = "https://openapi.baiwang.com/router/rest?timestamp="+timeStamp+ "&method=baiwang.oauth.token&grant_type=password&version=6.0&client_id="+appkey;
-            paramd[1] =md5AndSha(password);
-            paramd[2] =admin;
-            paramd[3] = appid;
-            paramd[4] = args[0];
+            tokenArgs[0] = "https://openapi.baiwang.com/router/rest?timestamp="+timeStamp+ "&method=baiwang.oauth.token&grant_type=password&version=6.0&client_id="+appkey;
+            tokenArgs[1] =md5AndSha(password);
+            tokenArgs[2] =admin;
+            tokenArgs[3] = secret;
+            tokenArgs[4] = args[0];
             // A stored refresh token selects the refresh grant. If the token is empty, the
             // password grant is used directly.
             if (d2.Rows[0]["REFRESH_TOKEN"].ToString() != "")
             {
-                string[] paramds = new string[7];
                 // Layout read by refresh_token: [0] refresh url, [1] client_secret, then [2..6]
                 // the five password-grant slots, so a failed refresh can call get_token with them
                 // unchanged.
-                paramds = new[] {
+                string[] refreshArgs = new[] {
                     "https://openapi.baiwang.com/router/rest?method=baiwang.oauth.token&grant_type=refresh_token&refresh_token="+ d2.Rows[0]["REFRESH_TOKEN"].ToString() + "&client_id=" + appkey + "&timestamp=" + timeStamp + "&version=6.0",
-                    appid,paramd[0],paramd[1],paramd[2],paramd[3],paramd[4]
+                    secret,tokenArgs[0],tokenArgs[1],tokenArgs[2],tokenArgs[3],tokenArgs[4]
                 };
         
-                await refresh_token(paramds);
+                await refresh_token(refreshArgs);
                 return;
             }
 
-            await get_token(paramd);
+            await get_token(tokenArgs);
         }
 
         /// <summary>
