@@ -1504,60 +1504,60 @@ namespace Selneza.Asp.Pages.Etc
                 if (sender.Equals(this._btnInv))
                 {   
                     string[] args = new string[1] { oCond_DIV_CD.AControl.Text.ToString() };
-                    StringBuilder sb = new StringBuilder();
-                    sb.AppendLine("  < 有未确定发票,无法传送 >  ");
-                    sb.AppendLine("----------------");
-                    int x = 0;
+                    StringBuilder sb_unconfirmed = new StringBuilder();
+                    sb_unconfirmed.AppendLine("  < 有未确定发票,无法传送 >  ");
+                    sb_unconfirmed.AppendLine("----------------");
+                    int unconfirmed = 0;
                     //确认
                     for (int j = 0; j < dt_select_h.Rows.Count; j++ )
                     {
                         if (dt_select_h.Rows[j]["CHECK_CD"].ToString() == "未确定")
                         {
-                            x = 1;
-                            sb.AppendLine(dt_select_h.Rows[j]["INV_NO"].ToString());
+                            unconfirmed = 1;
+                            sb_unconfirmed.AppendLine(dt_select_h.Rows[j]["INV_NO"].ToString());
                         }
                     }
-                    if (x == 1)
+                    if (unconfirmed == 1)
                     {
-                        IGlobal.IMFrame.ShowMsg(sb.ToString());
+                        IGlobal.IMFrame.ShowMsg(sb_unconfirmed.ToString());
                         return;
                     }
                     //已有发票号
-                    StringBuilder sb1 = new StringBuilder();
-                    sb1.AppendLine("  < 有已传送发票,无法传送 >  ");
-                    sb1.AppendLine("----------------");
-                    int x1 = 0;
+                    StringBuilder sb_sent = new StringBuilder();
+                    sb_sent.AppendLine("  < 有已传送发票,无法传送 >  ");
+                    sb_sent.AppendLine("----------------");
+                    int sent = 0;
                     for (int j = 0; j < dt_select_h.Rows.Count; j++)
                     {
                         if (dt_select_h.Rows[j]["BW_INV_NO"].ToString().Length>1)
                         {
-                            x1 = 1;
-                            sb1.AppendLine(dt_select_h.Rows[j]["INV_NO"].ToString());
+                            sent = 1;
+                            sb_sent.AppendLine(dt_select_h.Rows[j]["INV_NO"].ToString());
                         }
                     }
-                    if (x1 == 1)
+                    if (sent == 1)
                     {
-                        IGlobal.IMFrame.ShowMsg(sb1.ToString());
+                        IGlobal.IMFrame.ShowMsg(sb_sent.ToString());
                         return;
                     }
                     //销方和购方名称及税号
-                    StringBuilder sb2 = new StringBuilder();
-                    sb2.AppendLine("  < 销方和购方的名称不能为空,或者税号不正确 >  ");
-                    sb2.AppendLine("----------------");
-                    int x2 = 0;
+                    StringBuilder sb_invalid = new StringBuilder();
+                    sb_invalid.AppendLine("  < 销方和购方的名称不能为空,或者税号不正确 >  ");
+                    sb_invalid.AppendLine("----------------");
+                    int invalid = 0;
                     for (int j = 0; j < dt_select_h.Rows.Count; j++)
                     {
                         if ( (dt_select_h.Rows[j]["P_TAX_NO"].ToString().Length!=18 && dt_select_h.Rows[j]["P_TAX_NO"].ToString().Length != 15 && dt_select_h.Rows[j]["P_TAX_NO"].ToString().Length != 20)
                             ||(dt_select_h.Rows[j]["TAX_NO"].ToString().Length != 18 && dt_select_h.Rows[j]["TAX_NO"].ToString().Length != 15 && dt_select_h.Rows[j]["TAX_NO"].ToString().Length != 20)
                             || dt_select_h.Rows[j]["TR_NM"].ToString()=="" )
                         {
-                            x2 = 1;
-                            sb2.AppendLine(dt_select_h.Rows[j]["INV_NO"].ToString());
+                            invalid = 1;
+                            sb_invalid.AppendLine(dt_select_h.Rows[j]["INV_NO"].ToString());
                         }
                     }
-                    if (x2 == 1)
+                    if (invalid == 1)
                     {
-                        IGlobal.IMFrame.ShowMsg(sb2.ToString());
+                        IGlobal.IMFrame.ShowMsg(sb_invalid.ToString());
                         return;
                     }
                     if (m_bSending)
