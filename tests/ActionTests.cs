@@ -1,5 +1,5 @@
-// Jobs 4, 5, 7-11: confirm, cancel confirmation, create and cancel vouchers, void/restore, nothing
-// checked, close; each from the page's toolbar in the main frame, checked on screen and in the database.
+// Confirm, cancel confirmation, create and cancel vouchers, void/restore, nothing checked, close;
+// each from the page's toolbar in the main frame, checked on screen and in the database.
 using System;
 using System.Windows.Forms;
 using Selneza.Asp.Windows.Base;

@@ -1,4 +1,4 @@
-// Jobs 1-3: open the page, search, move to another invoice.
+// Open the page, search, move to another invoice.
 using System;
 using System.Linq;
 using System.Windows.Forms;

@@ -1,5 +1,5 @@
-// Job 6 (send invoices) and jobs 12-15 (the account dialog), which stop at the refusing key service,
-// and the calls behind that check against the Baiwang stand-in.
+// Sending invoices and the account dialog, which stop at the refusing key service, and the calls
+// behind that check against the Baiwang stand-in.
 using System;
 using System.Data;
 using System.Linq;
